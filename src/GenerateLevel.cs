@@ -145,7 +145,7 @@ public class GenerateLevel : MonoBehaviour {
 		#region Reverse Parameters
 		// Params are applied every frame, so inspector edits to _amplitude, _cubeSpeed or
 		// _levelOffset are overwritten by these vectors.
-		if(_isReverse)
+		if(!_isReverse)
 		{
 			_amplitude = (int)_notReverseParams.x;
 			_cubeSpeed = _notReverseParams.y;

@@ -71,17 +71,16 @@ public class MicroManager : MonoBehaviour {
 		for(int i=0;i<_totalNumberOfSamples;i+=_totalNumberOfSamples/_samplesPerFrame){
 
 			Debug.Log(i);
-			// y is incremented before storing, so slot 0 is never written.
-			y++;
 			if(y<_mySamples.Length) _mySamples[y] = _samples[i] * _scaleRatio;
+			y++;
 		}
 	}
 
 	public IEnumerator GenerateLevel(){
 		int lasti = 0;
 		for(int i=0;i<_mySamples.Length;i++){
-			// Instantiates _levelCubePowerLoad cubes, then yields a frame; the boundary index
-			// itself is skipped.
+			// Instantiates _levelCubePowerLoad cubes, then yields a frame and comes back to the
+			// boundary index.
 			if(i < lasti + _levelCubePowerLoad)
 			{
 				var go = Instantiate(_levelCube,new Vector3(i ,0,0),Quaternion.identity) as GameObject;
@@ -92,6 +91,7 @@ public class MicroManager : MonoBehaviour {
 			else{
 				lasti = i;
 				yield return new WaitForEndOfFrame();
+				i--;
 			}
 
 		}
@@ -99,8 +99,7 @@ public class MicroManager : MonoBehaviour {
 	}
 
 	public void CleanLevel(){
-		// Stops before index 0, so the first child is kept.
-		for(int i=_levelCubeParent.childCount-1;i>0;i--)
+		for(int i=_levelCubeParent.childCount-1;i>-1;i--)
 		{
 			Destroy(_levelCubeParent.GetChild(i).gameObject);
 		}

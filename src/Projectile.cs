@@ -11,8 +11,9 @@ public class Projectile : MonoBehaviour {
 	public bool _useMe = true;
 
 	void Start () {
-		// Each Start overwrites the shared lifetime with this instance's value.
-		_lifeTime = _myLifeTime;
+		// Only an instance with _useMyLifeTime puts its own value in the shared lifetime.
+		if(_useMyLifeTime)
+			_lifeTime = _myLifeTime;
 	}
 
 	/// <summary>
