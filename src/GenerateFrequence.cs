@@ -48,8 +48,8 @@ public class GenerateFrequence : MonoBehaviour {
 			_cubeSpectrum[i].transform.SetParent(_cubeSpectrumParent,false);
 			_cubeSpectrum[i].GetComponentInChildren<Renderer>().material.SetColor("_Color", Color.cyan);
 		}
-		// A repeat rate of 0 makes the spectrum refresh as often as Unity will run the invoke.
-		InvokeRepeating("GetSprectrum",0,0);
+		// The engine refuses a repeat rate of 0; one of 1/60 s refreshes the spectrum every frame.
+		InvokeRepeating("GetSprectrum",0,1/60f);
 	}
 	
 	void Update () {
@@ -78,8 +78,8 @@ public class GenerateFrequence : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Bands double in width: band 0 covers bins 0 to 1, band 1 bins 2 to 5, band 2 bins 6 to 13,
-	/// and so on; each band keeps the peak bin value.
+	/// Bands double in width: band 0 is bin 0, band 1 bins 1 to 2, band 2 bins 3 to 6, and so on;
+	/// each band keeps the peak bin value.
 	/// </summary>
 	void GenerateWave2()
 	{
@@ -91,12 +91,9 @@ public class GenerateFrequence : MonoBehaviour {
 			float oldValue = _bandSpectrum[y];
 			_bandSpectrum[y] = newValue > oldValue ? newValue : oldValue; 
 			
-			// At a band boundary y advances first, so the cube moved and the peak cleared belong
-			// to the next band, not the one just filled.
+			// At a band's last bin its cube is moved and its peak cleared, then y advances.
 			if(i > lenght - 3)
 			{
-				y++;
-				lenght *= 2;
 				// Height is clamped to the min and max range; a cube at the max turns red,
 				// otherwise cyan.
 				Vector3 newPos = new Vector3(_cubeSpectrum[y].transform.localPosition.x,Mathf.Clamp(_bandSpectrum[y]*_amplitude,_clampMinValue,_clampMaxValue),_cubeSpectrum[y].transform.localPosition.z);
@@ -110,6 +107,8 @@ public class GenerateFrequence : MonoBehaviour {
 				else{
 					_cubeSpectrum[y].GetComponentInChildren<Renderer>().material.SetColor("_Color", Color.cyan);
 				}
+				y++;
+				lenght *= 2;
 			}
 		}
 	}

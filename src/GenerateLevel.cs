@@ -81,8 +81,8 @@ public class GenerateLevel : MonoBehaviour {
 		if(AS.clip == null)
 		{
 			AS.clip = null;
-			// Uses the first listed microphone; with no device present this index fails.
-			AS.clip = Microphone.Start(MicroDevices[0],_recordLoop,_recordTime,_clipSamples);
+			// Uses the first listed microphone, or the default (null) when none is listed.
+			AS.clip = Microphone.Start(MicroDevices.Length > 0 ? MicroDevices[0] : null,_recordLoop,_recordTime,_clipSamples);
 			if(_recordLoop){
 				PlayAudioWheneRecordLoop();
 			}
@@ -105,7 +105,7 @@ public class GenerateLevel : MonoBehaviour {
 		foreach(Character c in _characters){
 			c.StopCoroutine("InstanciateLevel");
 		}
-		Microphone.End(MicroDevices[0]);
+		Microphone.End(MicroDevices.Length > 0 ? MicroDevices[0] : null);
 		if(!_recordLoop)
 		{
 			_staticProjectilePrefab._publicLifeTime = _recordTime / AS.pitch;

@@ -44,11 +44,11 @@ public class MicroManager : MonoBehaviour {
 
 	public void StartMicroRecord(){
 		AS.clip = null;
-		AS.clip = Microphone.Start(MicroDevices[0], false,_recordTime,_numbreOfSamples);
+		AS.clip = Microphone.Start(MicroDevices.Length > 0 ? MicroDevices[0] : null, false,_recordTime,_numbreOfSamples);
 	}
 
 	public void StopMicroRecording(){
-		Microphone.End(MicroDevices[0]);
+		Microphone.End(MicroDevices.Length > 0 ? MicroDevices[0] : null);
 		Debug.Log(AS.timeSamples + AS.clip.samples);
 		AS.Play();
 	}

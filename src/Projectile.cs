@@ -11,14 +11,11 @@ public class Projectile : MonoBehaviour {
 	public bool _useMe = true;
 
 	void Start () {
-		// Only an instance with _useMyLifeTime puts its own value in the shared lifetime.
-		if(_useMyLifeTime)
-			_lifeTime = _myLifeTime;
 	}
 
 	/// <summary>
-	/// Backing field is static, so every Projectile shares one lifetime; the setter is ignored on
-	/// instances with _useMyLifeTime.
+	/// Backing field is static, so every Projectile without _useMyLifeTime shares one lifetime; the
+	/// setter is ignored on instances with _useMyLifeTime, which keep _myLifeTime.
 	/// </summary>
 	public float _publicLifeTime {
 		get{return _lifeTime;}
@@ -33,7 +30,7 @@ public class Projectile : MonoBehaviour {
 			transform.Translate(_direction * _moveSpeed * Time.deltaTime);
 			// Called every frame; only the timing requested on the first call matters once it is
 			// pending.
-			Destroy(this.gameObject, _lifeTime);
+			Destroy(this.gameObject, _useMyLifeTime ? _myLifeTime : _lifeTime);
 		}
 		else{
 			this.gameObject.SetActive(false);

@@ -53,6 +53,10 @@ public class JobTests {
 		Play.Do("wait 10");
 		Assert.False(body.isKinematic);
 		Assert.True(body.velocity.y < 0 && body.transform.position.y < 0);
+		Play.Load(1);
+		Environment.SetEnvironmentVariable("MICROPHONE", null);
+		Play.Do("wait 80");
+		Assert.False(Find<Rigidbody>().isKinematic);
 	}
 
 	[Fact]
@@ -81,7 +85,13 @@ public class JobTests {
 		Assert.Contains(Engine.All<Projectile>(), p => p.transform.position.x < -6);
 		Character character = level._characters[0];
 		Assert.InRange(character.i, 10, 12);
-		Play.Do("wait 110");
+		Projectile own = Object.Instantiate(character._projectile, Vector3.zero, Quaternion.identity).GetComponent<Projectile>();
+		own._useMyLifeTime = true;
+		own._myLifeTime = 0.1f;
+		Play.Do("wait 40");
+		Assert.True(own == null);
+		Assert.Contains(Engine.All<Projectile>(), p => p.transform.position.x < -3 && p.transform.position.x > -4.5f);
+		Play.Do("wait 70");
 		int spawned = character.i;
 		Play.Do("wait 150");
 		Assert.Equal(spawned, character.i);
@@ -165,12 +175,14 @@ public class JobTests {
 	[Fact]
 	public void Job9_TheSpectrumShowsTheToneInItsOctaveBand() {
 		Play.Load(1);
+		Find<GenerateFrequence>()._clampMinValue = 0.5f;
 		Play.Do("wait 10");
 		GameObject[] bands = Find<GenerateFrequence>()._cubeSpectrum;
 		Assert.Equal(10, bands.Length);
 		Assert.Equal((10f, Color.red), (bands[5].transform.localPosition.y, bands[5].GetComponent<Renderer>().material.color));
 		Assert.Equal(Color.cyan, bands[8].GetComponent<Renderer>().material.color);
-		Assert.InRange(bands[8].transform.localPosition.y, 0, 1);
+		Assert.InRange(bands[8].transform.localPosition.y, 0.5f, 1);
+		Assert.Equal(0.5f, bands[0].transform.localPosition.y);
 	}
 
 	[Fact]

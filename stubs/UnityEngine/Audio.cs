@@ -1,6 +1,7 @@
 // Stands in for the Unity engine's audio: a WAV file named by the setting MICROPHONE is the microphone.
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 
 namespace UnityEngine {
@@ -28,7 +29,11 @@ namespace UnityEngine {
 		}
 
 		// The clip takes the file's first channel (PCM 16-bit), resampled to frequency, silent past its end.
+		// A null name is the default device, the first listed; with none listed there is no clip.
 		public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency) {
+			deviceName = deviceName ?? devices.FirstOrDefault();
+			if(deviceName == null)
+				return null;
 			byte[] wav = File.ReadAllBytes(deviceName);
 			int channels = 1, rate = frequency, start = 0, count = 0;
 			for(int at = 12; at + 8 <= wav.Length; at += 8 + BitConverter.ToInt32(wav, at + 4) + (wav[at + 4] & 1)) {

@@ -230,7 +230,10 @@ namespace UnityEngine {
 				r.stopped = true;
 		}
 
+		// The engine refuses a repeat rate of zero or below.
 		public void InvokeRepeating(string methodName, float time, float repeatRate) {
+			if(repeatRate <= 0)
+				throw new ArgumentException("InvokeRepeating: the repeat rate must be above 0");
 			Engine.invokes.Add(new Routine { owner = this, name = methodName, due = Time.time + time, rate = repeatRate });
 		}
 	}
