@@ -39,11 +39,11 @@ public class Character : MonoBehaviour {
 		// k never reaches infinity, so this loops until the coroutine is stopped by name.
 		while(k < Mathf.Infinity)
 		{
-			GameObject go = Instantiate(_projectile, new Vector3(transform.position.x-1.5f, transform.position.y, transform.position.z), Quaternion.identity) as GameObject;
+			GameObject go = Instantiate(_projectile, new Vector3(transform.position.x-1.5f, transform.position.y, transform.position.z), Quaternion.identity);
 			dir = go.transform.position - Prev;
 			Size = dir.magnitude;
 			Quaternion q = Quaternion.LookRotation(dir, Vector3.right);
-			GameObject cap = Instantiate(_caps, Prev+dir/2, Quaternion.identity) as GameObject;
+			GameObject cap = Instantiate(_caps, Prev+dir/2, Quaternion.identity);
 			Transform capCylinder = cap.transform.GetChild(0);
 			capCylinder.localRotation = q;
 			capCylinder.transform.localScale = new Vector3(capCylinder.transform.localScale.x, capCylinder.transform.localScale.y, dir.magnitude);

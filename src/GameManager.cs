@@ -65,7 +65,7 @@ public class GameManager : MonoBehaviour {
 	void FixedUpdate ()
 	{
 		Text txt = _scorePanel.GetComponentInChildren<Text>();
-		txt.text = ("LIFE POINTS: " + _lifePoints + " | STARS: " + _stars).ToString();
+		txt.text = "LIFE POINTS: " + _lifePoints + " | STARS: " + _stars;
 
 		if(_lifePoints <= 0)
 		{

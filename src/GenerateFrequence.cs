@@ -44,7 +44,7 @@ public class GenerateFrequence : MonoBehaviour {
 		for(int i = 0; i < _cubeSpectrum.Length; i++)
 		{
 			_bandSpectrum[i] = 0;
-			_cubeSpectrum[i] = Instantiate(_cubeSpectrumPrefab,new Vector3(i,0,0),Quaternion.identity) as GameObject;
+			_cubeSpectrum[i] = Instantiate(_cubeSpectrumPrefab,new Vector3(i,0,0),Quaternion.identity);
 			_cubeSpectrum[i].transform.SetParent(_cubeSpectrumParent,false);
 			_cubeSpectrum[i].GetComponentInChildren<Renderer>().material.SetColor("_Color", Color.cyan);
 		}

@@ -61,7 +61,7 @@ public class GenerateLevel : MonoBehaviour {
 		{
 			// Cubes are stacked vertically, _levelOffset apart, so sample i drives the cube at
 			// height i times offset.
-			_cubeSamples[i] = Instantiate(_levelCubePrefab,new Vector3(0,i*_levelOffset,0) , Quaternion.identity) as GameObject;
+			_cubeSamples[i] = Instantiate(_levelCubePrefab,new Vector3(0,i*_levelOffset,0) , Quaternion.identity);
 			_cubeSamples[i].transform.SetParent(_levelCubeParent,true);
 
 			_characters[i] = _cubeSamples[i].GetComponent<Character>();

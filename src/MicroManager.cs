@@ -83,7 +83,7 @@ public class MicroManager : MonoBehaviour {
 			// boundary index.
 			if(i < lasti + _levelCubePowerLoad)
 			{
-				var go = Instantiate(_levelCube,new Vector3(i ,0,0),Quaternion.identity) as GameObject;
+				var go = Instantiate(_levelCube,new Vector3(i ,0,0),Quaternion.identity);
 				go.transform.localScale = new Vector3(1,Mathf.Abs(_mySamples[i]),1);
 
 				go.transform.SetParent(_levelCubeParent,true);

@@ -36,7 +36,7 @@ public class SimpleGenerator : MonoBehaviour {
 			Debug.Log(posGenerate);
 			_yOffset = UnityEngine.Random.Range(-_yOffsetValue,_yOffsetValue);
 			_zOffset = UnityEngine.Random.Range(0f,_zOffsetValue);
-			GameObject go = Instantiate(_generates[posGenerate],new Vector3(transform.position.x, transform.position.y + _yOffset, transform.position.z + _zOffset),Quaternion.identity) as GameObject;
+			GameObject go = Instantiate(_generates[posGenerate],new Vector3(transform.position.x, transform.position.y + _yOffset, transform.position.z + _zOffset),Quaternion.identity);
 			// Every spawned prefab must carry SimpleProjectile or these assignments fail.
 			SimpleProjectile sp = go.GetComponent<SimpleProjectile>();
 			sp._minSpeed = _generatedMinSpeed;
