@@ -17,7 +17,6 @@ public class SimpleProjectile : MonoBehaviour {
 	void Update () {
 		transform.Translate(_direction * _moveSpeed * Time.deltaTime);
 		Destroy(this.gameObject, _lifeTime);
-		Destroy(this.gameObject, _lifeTime);
 
 
 	}
