@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// One test a job of shared/JOBS.md, then the rules they rest on.
+// One test a job the game offers, then the rules they rest on.
 public class JobTests {
 	static T Find<T>() {
 		return Object.FindObjectOfType<T>();
@@ -23,7 +23,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job1_TheMenuFadesFromBlackAndPlayLoadsTheGame() {
+	public void TheMenuFadesFromBlackAndPlayLoadsTheGame() {
 		Play.Load(0);
 		Play.Do("wait 24");
 		Assert.Equal(0.5f, Alpha(), 3);
@@ -40,7 +40,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job2_RecordingStartsAndThePlayerFallsAfterOneAndAHalfSeconds() {
+	public void RecordingStartsAndThePlayerFallsAfterOneAndAHalfSeconds() {
 		Play.Load(1);
 		Play.Do("wait 1");
 		AudioSource source = Find<GenerateLevel>().AS;
@@ -60,7 +60,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job3_SpaceLiftsThePlayerAndTheModelFacesItsVelocity() {
+	public void SpaceLiftsThePlayerAndTheModelFacesItsVelocity() {
 		Play.Load(1);
 		Play.Do("wait 80", "hold Space 25");
 		Rigidbody body = Find<Rigidbody>();
@@ -71,7 +71,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job4_TheWallsFollowTheVoiceAndTheirProjectilesLiveAsLongAsTheClip() {
+	public void TheWallsFollowTheVoiceAndTheirProjectilesLiveAsLongAsTheClip() {
 		Play.Load(1);
 		GenerateLevel level = Find<GenerateLevel>();
 		float low = 0, high = 6;
@@ -101,7 +101,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job5_StarsGiveLivesAndObstaclesAndWallsTakeThem() {
+	public void StarsGiveLivesAndObstaclesAndWallsTakeThem() {
 		Play.Load(1);
 		Play.Do("wait 1");
 		GameManager manager = Find<GameManager>();
@@ -121,7 +121,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job6_GameOverThrowsThePlayerOffAndGoesBackToTheMenu() {
+	public void GameOverThrowsThePlayerOffAndGoesBackToTheMenu() {
 		Play.Load(1);
 		Play.Do("wait 80", "hold Escape 1", "wait 1");
 		Rigidbody body = Find<Rigidbody>();
@@ -138,7 +138,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job7_StarsAndObstaclesComeAtRandomAndGoAfterTheirLifetime() {
+	public void StarsAndObstaclesComeAtRandomAndGoAfterTheirLifetime() {
 		Play.Load(1);
 		List<float> spawns = new List<float>();
 		for(int i = 0, count = 0; spawns.Count < 2 && i < 200; i++) {
@@ -161,7 +161,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job8_TheCameraFollowsThePlayerAndStaysWhenItIsGone() {
+	public void TheCameraFollowsThePlayerAndStaysWhenItIsGone() {
 		Play.Load(1);
 		Play.Do("wait 10");
 		Transform camera = Camera.main.transform;
@@ -173,7 +173,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job9_TheSpectrumShowsTheToneInItsOctaveBand() {
+	public void TheSpectrumShowsTheToneInItsOctaveBand() {
 		Play.Load(1);
 		Find<GenerateFrequence>()._clampMinValue = 0.5f;
 		Play.Do("wait 10");
@@ -186,7 +186,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job10_OneFrameOfTheAnimatedMeshShowsAtATime() {
+	public void OneFrameOfTheAnimatedMeshShowsAtATime() {
 		Play.Load(1);
 		Transform model = Find<AnimatedMeshes>()._animatedMesh;
 		Func<string> shown = () => string.Concat(Enumerable.Range(0, 3).Select(i => model.GetChild(i).gameObject.activeInHierarchy ? 1 : 0));
@@ -199,7 +199,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job11_TheWorkshopRecordsSamplesAndBuildsACubeForEach() {
+	public void TheWorkshopRecordsSamplesAndBuildsACubeForEach() {
 		Play.Load(1);
 		Play.Do("wait 1", "call MicroManager.StartMicroRecord", "call MicroManager.StopMicroRecording", "call MicroManager.GetData");
 		MicroManager micro = Find<MicroManager>();
